@@ -304,7 +304,7 @@ namespace EVVOTIA.Controllers
             if (!func_canUseKey(key))
                 return;
 
-            if (this._macro_single_entry_list.childCount + macroDataHelper.GetCount() > 500)
+            if (this._macro_single_entry_list.childCount + macroDataHelper.GetCount() >= 500)
                 return;
 
             if (stopwatch.IsRunning)
@@ -365,7 +365,7 @@ namespace EVVOTIA.Controllers
                 return;
 
             ST_MACRO_DATA macroData = ProfileManager._activeProfile.GetMacroData(_activeMacro._macro_id);
-            if (macroData.data.Count > 0 && macroData.data[macroData.data.Count - 1].type == MacroSingleEntry.TYPE_SCROLL)
+            if (macroDataHelper.GetCount() == 0 && macroData.data.Count > 0 && macroData.data[macroData.data.Count - 1].type == MacroSingleEntry.TYPE_SCROLL)
             {
                 ST_SINGLE_MACRO_DATA singleMacroData = macroData.data[macroData.data.Count - 1];
                 singleMacroData.scroll_angle += (int)(dt * 36);
@@ -460,6 +460,7 @@ namespace EVVOTIA.Controllers
                 return;
 
             ST_MACRO_DATA macroData = ProfileManager._activeProfile.GetMacroData(_activeMacro._macro_id);
+            macroDataHelper = new MacroDataHelper();
 
             if (_dropdown_new_entry_mode.value == MODE_KEY_PRESS)
             {
@@ -470,7 +471,7 @@ namespace EVVOTIA.Controllers
                 func_addKeyboard(code, true);
                 func_addDelay(50);
                 func_addKeyboard(code, false);
-                Manager.instance.func_saveProfileToJsonFile();
+                func_updateEntriesUIAfterRecordStop(false);
                 return;
             }
             else
@@ -501,7 +502,7 @@ namespace EVVOTIA.Controllers
                 }
             }
 
-            Manager.instance.func_saveProfileToJsonFile();
+            func_updateEntriesUIAfterRecordStop(false);
         }
         #endregion
 
@@ -557,13 +558,13 @@ namespace EVVOTIA.Controllers
             }
         }
 
-        private void func_updateEntriesUIAfterRecordStop()
+        private void func_updateEntriesUIAfterRecordStop(bool trimMouseClick = true)
         {
             if (macroDataHelper == null)
                 return;
 
             int totalCount = macroDataHelper.GetCount();
-            int removeCount = func_getStopRecordTrimCount(totalCount);
+            int removeCount = trimMouseClick ? func_getStopRecordTrimCount(totalCount) : 0;
             int createCount = Mathf.Max(0, totalCount - removeCount);
 
             for (int i = 0; i < createCount; ++i)
@@ -599,6 +600,7 @@ namespace EVVOTIA.Controllers
                     stData.data.Add(newEntry);
                 }
             }
+            Manager.instance.func_saveProfileToJsonFile();
             Invoke("func_scrollToBottom", 0.02f);
         }
 
