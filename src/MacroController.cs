@@ -45,6 +45,7 @@ namespace EVVOTIA.Controllers
             if (record)
             {
                 macroDataHelper = new MacroDataHelper();
+                stopwatch.Reset();
 
                 if (_macro_single_entry_list.childCount + macroDataHelper.GetCount() >= 500)
                 {
@@ -215,13 +216,13 @@ namespace EVVOTIA.Controllers
                     break;
                 case MacroSingleEntry.TYPE_SCROLL:
                     {
-                        singleMacroData.scroll_angle = int.Parse(value);
+                        int.TryParse(value, out singleMacroData.scroll_angle);
                         macroSingleEntry.func_setMouseScroll(singleMacroData.scroll_angle);
                     }
                     break;
                 case MacroSingleEntry.TYPE_DELAY:
                     {
-                        singleMacroData.duration = int.Parse(value);
+                        int.TryParse(value, out singleMacroData.duration);
                         macroSingleEntry.func_setDelay(singleMacroData.duration);
                     }
                     break;
@@ -364,14 +365,10 @@ namespace EVVOTIA.Controllers
             if (!ProfileManager._activeProfile.ContainsMacro(_activeMacro._macro_id))
                 return;
 
-            ST_MACRO_DATA macroData = ProfileManager._activeProfile.GetMacroData(_activeMacro._macro_id);
-            if (macroDataHelper.GetCount() == 0 && macroData.data.Count > 0 && macroData.data[macroData.data.Count - 1].type == MacroSingleEntry.TYPE_SCROLL)
+            MacroData lastData = macroDataHelper.GetCount() > 0 ? macroDataHelper.GetDataElementByIndex(macroDataHelper.GetCount() - 1) : null;
+            if (lastData != null && lastData.Type == MacroSingleEntry.TYPE_SCROLL)
             {
-                ST_SINGLE_MACRO_DATA singleMacroData = macroData.data[macroData.data.Count - 1];
-                singleMacroData.scroll_angle += (int)(dt * 36);
-
-                _macro_single_entry_list.GetChild(macroData.data.Count - 1).GetComponent<MacroSingleEntry>().
-                    func_setMouseScroll(singleMacroData.scroll_angle);
+                lastData.Scroll += (int)(dt * 36);
             }
             else
             {
@@ -842,9 +839,9 @@ namespace EVVOTIA.Controllers
             if (stKeyData.action_data == "None")
             {
 
-                foreach (Transform tr in _macro_single_entry_list)
+                for (int i = _macro_single_entry_list.childCount - 1; i >= 0; --i)
                 {
-                    GameObject.DestroyImmediate(tr.gameObject);
+                    GameObject.DestroyImmediate(_macro_single_entry_list.GetChild(i).gameObject);
                 }
             }
             else

@@ -219,9 +219,13 @@ namespace UnityEngine
             gameObject.func_refresh();
         }
 
+        // walks the children by index as they stand, so removing one while walking skips the next
         public IEnumerator GetEnumerator()
         {
-            return _children.ToArray().GetEnumerator();
+            for (int i = 0; i < _children.Count; ++i)
+            {
+                yield return _children[i];
+            }
         }
     }
 

@@ -68,7 +68,7 @@ namespace EVVOTIA.Tests
         [Fact]
         public void Close_UnhooksEveryEvent_AndOpenClearsTheStepsWhereTheKeyReadsNone()
         {
-            func_play("new", "view 0", "mode 2", "delay 5", "add", "close");
+            func_play("new", "view 0", "mode 0", "key B", "add", "close");
 
             Assert.True(MacroEntry.OnView == null && MacroEntry.OnDuplicate == null && MacroEntry.OnDelete == null && MacroEntry.OnChangeMacroName == null);
             Assert.True(MacroSingleEntry.OnDelete == null && MacroSingleEntry.OnDuplicate == null && MacroSingleEntry.OnChanged == null);
@@ -160,11 +160,12 @@ namespace EVVOTIA.Tests
         }
 
         [Fact]
-        public void Record_MergesAWheelTurnIntoTheLastScrollStepOnlyBeforeOtherSteps()
+        public void Record_MergesWheelTurnsInARowWithinARecording_WhichStartsWithNoDelay()
         {
-            func_play("new", "view 0", "record on", "scroll 1", "record off", "record on", "scroll 2", "record off");
+            func_play("new", "view 0", "record on", "scroll 1", "record off");
 
-            Assert.Equal(new[] { "Scroll 108", "Delay", "Key Down A", "Delay", "Scroll 36" }, func_steps("record on", "down A", "scroll 1", "record off"));
+            Assert.Equal(new[] { "Scroll 36", "Scroll 72", "Delay", "Key Down A", "Delay", "Scroll 72" },
+                func_steps("record on", "scroll 1", "scroll 1", "down A", "scroll 1", "scroll 1", "record off"));
         }
 
         [Fact]
