@@ -90,7 +90,7 @@ namespace EVVOTIA.Example
             return child;
         }
 
-        // one user's action, as PLAN's table in the README gives it
+        // one user's action, as the README's table gives it
         public static void func_act(MacroController controller, string line)
         {
             string[] words = line.Split(' ', 3);
