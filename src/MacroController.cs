@@ -208,7 +208,7 @@ namespace EVVOTIA.Controllers
                 case MacroSingleEntry.TYPE_KEY_DOWN:
                 case MacroSingleEntry.TYPE_KEY_UP:
                     {
-                        KeyCode	code = 0;
+                        KeyCode	code = KeyCode.None;
                         KeyCode.TryParse(value, out code);
                         singleMacroData.key_code = (int)code;
                         macroSingleEntry.func_setKeyboardKey(code);
@@ -355,7 +355,7 @@ namespace EVVOTIA.Controllers
             Manager.instance.func_saveProfileToJsonFile();
         }
 
-        private void	event_onMouseScroll(float dt)
+        private void	event_onMouseScroll(float scrollDelta)
         {
 #if !UNITY_EDITOR
             UnityEngine.Debug.Log("event_onMouseScroll");
@@ -368,7 +368,7 @@ namespace EVVOTIA.Controllers
             MacroData lastData = macroDataHelper.GetCount() > 0 ? macroDataHelper.GetDataElementByIndex(macroDataHelper.GetCount() - 1) : null;
             if (lastData != null && lastData.Type == MacroSingleEntry.TYPE_SCROLL)
             {
-                lastData.Scroll += (int)(dt * 36);
+                lastData.Scroll += (int)(scrollDelta * 36);
             }
             else
             {
@@ -380,7 +380,7 @@ namespace EVVOTIA.Controllers
                 }
                 stopwatch.Restart();
 
-                int scrollValue = (int)(dt * 36);
+                int scrollValue = (int)(scrollDelta * 36);
                 func_addScroll(scrollValue);
             }
 
@@ -510,12 +510,12 @@ namespace EVVOTIA.Controllers
 
         private void func_addKeyboard(KeyCode k, bool isPress)
         {
-            int code = isPress ? MacroSingleEntry.TYPE_KEY_DOWN : MacroSingleEntry.TYPE_KEY_UP;
+            int type = isPress ? MacroSingleEntry.TYPE_KEY_DOWN : MacroSingleEntry.TYPE_KEY_UP;
             if (k == KeyCode.Backslash || k == KeyCode.BackQuote)
             {
                 UnityEngine.Debug.Log(string.Format("MacroController: Recording key={0} ({1}), isPress={2}", (int)k, k, isPress));
             }
-            macroDataHelper.AddToTail(code, k, 0, 0);
+            macroDataHelper.AddToTail(type, k, 0, 0);
             int elementCount = _macro_single_entry_list.childCount + macroDataHelper.GetCount();
             if (elementCount >= 500)
             {
