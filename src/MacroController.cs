@@ -456,7 +456,6 @@ namespace EVVOTIA.Controllers
             if (!ProfileManager._activeProfile.ContainsMacro(_activeMacro._macro_id))
                 return;
 
-            ST_MACRO_DATA macroData = ProfileManager._activeProfile.GetMacroData(_activeMacro._macro_id);
             macroDataHelper = new MacroDataHelper();
 
             if (_dropdown_new_entry_mode.value == MODE_KEY_PRESS)
@@ -628,10 +627,9 @@ namespace EVVOTIA.Controllers
 
             if (lastData.Type == MacroSingleEntry.TYPE_KEY_UP)
             {
-                int index = lastIndex;
                 int upRemove = 1;
 
-                int checkIndex = index - 1;
+                int checkIndex = lastIndex - 1;
                 if (checkIndex >= 0)
                 {
                     MacroData checkData = macroDataHelper.GetDataElementByIndex(checkIndex);
